@@ -29,6 +29,18 @@ public class moneyManager : MonoBehaviour
             lerpMoney = money;
             PlayerPrefs.SetFloat("lerpMoney", lerpMoney);
         }
+        // Each whole minute since the game quit pays the offline income per minute.
+        if (PlayerPrefs.HasKey("quitTime"))
+        {
+            money += (int)(System.DateTime.UtcNow - new System.DateTime(long.Parse(PlayerPrefs.GetString("quitTime")))).TotalMinutes * MenuUI.offlineEarnings;
+            PlayerPrefs.SetFloat("money", money);
+        }
+        s = lerpMoney - money;
+        v = Mathf.Abs(s) / t;
+    }
+    private void OnApplicationQuit()
+    {
+        PlayerPrefs.SetString("quitTime", System.DateTime.UtcNow.Ticks.ToString());
     }
 
     // Update is called once per frame

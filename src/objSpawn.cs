@@ -14,13 +14,18 @@ public class objSpawn : MonoBehaviour
     public IEnumerator spawnBranches()
     {
         spawnCount = 0;
+        // The last round's branches go, so that spawnCount-1 is always the newest branch.
+        for (int i = 0; i < branchList.Count; i++)
+        {
+            Destroy(branchList[i]);
+        }
+        branchList.Clear();
 
         GameObject rnd = Instantiate(branches[Random.Range(0,branches.Length)],new Vector2(0f, -15f),Quaternion.identity);
         branchList.Add(rnd);
         spawnCount++;
         while (branchList[branchList.Count-1].transform.position.y>=-MenuUI.maxFallDistance)
         {
-            // spawnCount-1 is the newest branch only if branchList was empty when this started.
             rnd = Instantiate(branches[Random.Range(0, branches.Length)], new Vector2(0f, branchList[spawnCount-1].transform.position.y - Random.Range(2.5f, 5.5f)), Quaternion.identity);
             branchList.Add(rnd);
             spawnCount++;
