@@ -24,8 +24,7 @@ public class Object
     // Copies the object with its components' fields and its children, each at its local position.
     static GameObject Clone(GameObject original, Transform parent)
     {
-        GameObject clone = new GameObject(original.name) { tag = original.tag };
-        clone.activeSelf = original.activeSelf;
+        GameObject clone = new GameObject(original.name) { tag = original.tag, activeSelf = original.activeSelf };
         clone.transform.SetParent(parent);
         clone.transform.localPosition = original.transform.localPosition;
         foreach (Component component in original.components.Skip(1))
@@ -385,7 +384,7 @@ public static class Engine
     internal static void Call(MonoBehaviour behaviour, string method, params object[] args)
     {
         BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        behaviour.GetType().GetMethod(method, flags)?.Invoke(behaviour, args.Length == 0 ? null : args);
+        behaviour.GetType().GetMethod(method, flags)?.Invoke(behaviour, args);
     }
 
     // Runs a coroutine to its next yield: null waits for the next frame, WaitForSeconds for its time.
