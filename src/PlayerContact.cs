@@ -40,14 +40,18 @@ public class PlayerContact : MonoBehaviour
         if (catchedMaximum)
         {
             // t is the time left to reach y 0 at the current speed. moveXSpeed brings x to the
-            // center as y reaches 0. moveYSpeed works out to moveSpeed itself.
+            // center as y reaches 0. moveYSpeed works out to moveSpeed itself. At y 0, t is 0 and
+            // nothing is left to move.
             float distanceY = Mathf.Abs(transform.position.y);
             float distanceX = Mathf.Abs(transform.position.x);
             float t = distanceY/playerCtrl.moveSpeed;
-            float moveYSpeed = distanceY / t;
-            float moveXSpeed = distanceX / t;
-            playerCtrl.moveSpeed = Mathf.MoveTowards(playerCtrl.moveSpeed, playerCtrl.speed, moveYSpeed * Time.deltaTime);
-            transform.position = Vector2.MoveTowards(transform.position, new Vector2(0f,transform.position.y), moveXSpeed * Time.deltaTime);
+            if (t > 0)
+            {
+                float moveYSpeed = distanceY / t;
+                float moveXSpeed = distanceX / t;
+                playerCtrl.moveSpeed = Mathf.MoveTowards(playerCtrl.moveSpeed, playerCtrl.speed, moveYSpeed * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, new Vector2(0f,transform.position.y), moveXSpeed * Time.deltaTime);
+            }
             // This is an exact float comparison, so recentering ends only when y lands on 0.
             if (transform.position.y==0)
             {

@@ -114,6 +114,9 @@ public class GameTests
         Assert.Equal("$75", scene.moneyManager.moneyText.text);
         Wait(1.6f);
         Assert.Equal("$50", scene.moneyManager.moneyText.text);
+        scene = NewGame(("money", 100f), ("lerpMoney", 40f));
+        Wait(3.1f);
+        Assert.Equal("$100", scene.moneyManager.moneyText.text);
     }
 
     [Fact]
@@ -147,6 +150,7 @@ public class GameTests
 
         Wait(9f);
         Assert.Equal((0f, 0f), (scene.playerCtrl.transform.position.x, scene.playerCtrl.transform.position.y));
+        Assert.Equal(scene.playerCtrl.speed, scene.playerCtrl.moveSpeed);
         Assert.Equal(5, contact.catchCount);
         Assert.Equal(contact.catchedPrices.Sum(), contact.moneyInOneGame);
         Assert.Equal("+$" + contact.moneyInOneGame, scene.playerCtrl.catchedMoneyText.text);
