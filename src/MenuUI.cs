@@ -100,39 +100,39 @@ public class MenuUI : MonoBehaviour
         // income.
         if (moneyManager.money >= maxCatchCountUpdPrice)
         {
-            buts[0].GetComponent<Image>().sprite = butsOnSprites[0];
+            buts[0].sprite = butsOnSprites[0];
         }
         else 
         {
 
-            buts[0].GetComponent<Image>().sprite = butsOffSprites[0];
+            buts[0].sprite = butsOffSprites[0];
         }
         if (moneyManager.money >= maxDistUpdPrice)
         {
-            buts[1].GetComponent<Image>().sprite = butsOnSprites[1];
+            buts[1].sprite = butsOnSprites[1];
         }
         else 
         {
-            buts[1].GetComponent<Image>().sprite = butsOffSprites[1];
+            buts[1].sprite = butsOffSprites[1];
         }
         if (moneyManager.money >= offlineEarningsUpdPrice)
         {
-            buts[2].GetComponent<Image>().sprite = butsOnSprites[2];
+            buts[2].sprite = butsOnSprites[2];
         }
         else
         {
-            buts[2].GetComponent<Image>().sprite = butsOffSprites[2];
+            buts[2].sprite = butsOffSprites[2];
         }
         // Checked after the affordability sprites so a maxed upgrade always shows the off sprite
         // and "MAX". These caps must match the guards in maxCatchUpgrade and maxFallDistUpgrade.
         if (maxFruitCatch >= 50)
         {
-            buts[0].GetComponent<Image>().sprite = butsOffSprites[0];
+            buts[0].sprite = butsOffSprites[0];
             maxCatchText.text = "50 fruits"+"\n"+"MAX";
         }
         if (maxFallDistance >= 340)
         {
-            buts[1].GetComponent<Image>().sprite = butsOffSprites[1];
+            buts[1].sprite = butsOffSprites[1];
             maxFallText.text = "340m" + "\n" + "MAX";
         }
     }
