@@ -79,9 +79,9 @@ public class PlayerContact : MonoBehaviour
             // The buttons appear with the last fruit, before the final wait.
             if (count==catchedImages.Count)
             {
-                collectButs[0].gameObject.SetActive(true);
-                collectButs[1].gameObject.SetActive(true);
-                collectButs[2].gameObject.SetActive(true);
+                collectButs[0].SetActive(true);
+                collectButs[1].SetActive(true);
+                collectButs[2].SetActive(true);
             }
             yield return new WaitForSeconds(t);
         }

@@ -28,9 +28,9 @@ public class moneyCollect : MonoBehaviour
             playerCtrl.MenuButs[i].SetActive(true);
         }
         playerAnims.animator.SetTrigger("idle");
-        playerContact.collectButs[0].gameObject.SetActive(false);
-        playerContact.collectButs[1].gameObject.SetActive(false);
-        playerContact.collectButs[2].gameObject.SetActive(false);
+        playerContact.collectButs[0].SetActive(false);
+        playerContact.collectButs[1].SetActive(false);
+        playerContact.collectButs[2].SetActive(false);
         // Only the plain Collect advances the session count, so the interstitial shows every fifth
         // Collect.
         AdsManager.sessionNum++;
@@ -58,9 +58,9 @@ public class moneyCollect : MonoBehaviour
             playerCtrl.MenuButs[i].SetActive(true);
         }
         playerAnims.animator.SetTrigger("idle");
-        playerContact.collectButs[0].gameObject.SetActive(false);
-        playerContact.collectButs[1].gameObject.SetActive(false);
-        playerContact.collectButs[2].gameObject.SetActive(false);
+        playerContact.collectButs[0].SetActive(false);
+        playerContact.collectButs[1].SetActive(false);
+        playerContact.collectButs[2].SetActive(false);
 
         gameObject.SetActive(false);
     }
