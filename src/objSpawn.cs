@@ -21,13 +21,11 @@ public class objSpawn : MonoBehaviour
         }
         branchList.Clear();
 
-        GameObject rnd = Instantiate(branches[Random.Range(0,branches.Length)],new Vector2(0f, -15f),Quaternion.identity);
-        branchList.Add(rnd);
+        branchList.Add(Instantiate(branches[Random.Range(0,branches.Length)],new Vector2(0f, -15f),Quaternion.identity));
         spawnCount++;
         while (branchList[branchList.Count-1].transform.position.y>=-MenuUI.maxFallDistance)
         {
-            rnd = Instantiate(branches[Random.Range(0, branches.Length)], new Vector2(0f, branchList[spawnCount-1].transform.position.y - Random.Range(2.5f, 5.5f)), Quaternion.identity);
-            branchList.Add(rnd);
+            branchList.Add(Instantiate(branches[Random.Range(0, branches.Length)], new Vector2(0f, branchList[spawnCount-1].transform.position.y - Random.Range(2.5f, 5.5f)), Quaternion.identity));
             spawnCount++;
             yield return null;
         }
